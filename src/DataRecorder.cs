@@ -66,6 +66,12 @@ namespace VELBELIX.Blackbox
         public const double METRES_TO_FEET =    3.28084;
         public const double BITSHIFT = 65536.0000;
 
+        static DataRecorder()
+        {
+            // Makes mag_variation with the first recorder, so that its first exchange reads it too; without this
+            // constructor the offset was made only when first read, after the exchange.
+        }
+
         public DataRecorder()
         {
             this.data = new FDRData();
@@ -115,6 +121,7 @@ namespace VELBELIX.Blackbox
 
         public void disconnect()
         {
+            this.connected = false;
             FSUIPCConnection.Close();
         }
 
