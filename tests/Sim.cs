@@ -9,7 +9,7 @@ namespace VELBELIX.Blackbox.Tests
     /// </summary>
     internal sealed class Sim : IDisposable
     {
-        public readonly string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly byte[] area = new byte[65536];
 
         public Sim()
