@@ -38,7 +38,7 @@ namespace VELBELIX.Blackbox
         private readonly FSUIPC.Offset<string> ac_type =       new FSUIPC.Offset<string>(0x3160, 24);      //Aircraft Type
 
         private readonly FSUIPC.Offset<short>  gear_up =       new FSUIPC.Offset<short>(0x0BE8);
-        private readonly FSUIPC.Offset<long>   parking_brake = new FSUIPC.Offset<long>(0x0BC8);
+        private readonly FSUIPC.Offset<short>  parking_brake = new FSUIPC.Offset<short>(0x0BC8);
         private readonly FSUIPC.Offset<int>  pushback_state =  new FSUIPC.Offset<int>(0x31F0);
         private readonly FSUIPC.Offset<short> autopilot =      new FSUIPC.Offset<short>(0x07BC);
         private readonly FSUIPC.Offset<short> spd_brake =      new FSUIPC.Offset<short>(0x0BD0);
@@ -48,7 +48,7 @@ namespace VELBELIX.Blackbox
 
         private readonly FSUIPC.Offset<short> is_crashed =     new FSUIPC.Offset<short>(0x0840);
 
-        private readonly FSUIPC.Offset<uint>  wind_direction = new FSUIPC.Offset<uint>(0X0E92);
+        private readonly FSUIPC.Offset<ushort> wind_direction = new FSUIPC.Offset<ushort>(0X0E92);
         private readonly FSUIPC.Offset<int>   wind_speed =     new FSUIPC.Offset<int>(0x0E90);
 
         private readonly FSUIPC.Offset<short> rcom1 =          new FSUIPC.Offset<short>(0x034E);
@@ -65,6 +65,7 @@ namespace VELBELIX.Blackbox
         public const double DEGREES =      360.0000;
         public const double METRES_TO_FEET =    3.28084;
         public const double BITSHIFT = 65536.0000;
+        public const double METRES_PER_SECOND_TO_KNOTS = 3600.0 / 1852.0;
 
         static DataRecorder()
         {
@@ -167,9 +168,8 @@ namespace VELBELIX.Blackbox
             // 100.
             this.data.setSpdIas(Convert.ToInt16(this.spdias.Value / 128));
             this.data.setSpdTas(Convert.ToInt16(this.spdtas.Value / 128));
-            // Ground speed is taken as a 16.16 fixed-point value, and the result is multiplied by
-            // the feet factor.
-            this.data.setSpdGs(Convert.ToInt16((this.spdgs.Value / BITSHIFT) * METRES_TO_FEET));
+            // Ground speed is metres per second as a 16.16 fixed-point value, converted to knots.
+            this.data.setSpdGs(Convert.ToInt16((this.spdgs.Value / BITSHIFT) * METRES_PER_SECOND_TO_KNOTS));
 
             // A full 32-bit range maps to 360 degrees, so 2^30 gives 90. Convert.ToInt16 rounds
             // the result rather than truncating it.
@@ -185,7 +185,7 @@ namespace VELBELIX.Blackbox
             this.data.setIsGearUp(this.gear_up.Value == (short)0);
             // The brake counts as set only at the exact full value 32767. Partial values read as
             // released.
-            this.data.setIsParkBrk(this.parking_brake.Value == (long)32767);
+            this.data.setIsParkBrk(this.parking_brake.Value == (short)32767);
             this.data.setPushbackState(this.pushback_state.Value);
             this.data.setOnGround(this.on_ground.Value != (short)0);
             this.data.setIsSpdBrk(this.spd_brake.Value != (short)0);
@@ -208,10 +208,9 @@ namespace VELBELIX.Blackbox
                 }
                 else
                 {
-                    // When the value equals the maximum, there is 1 detent but the offset is 0.
-                    // The next division then throws and the flap state is left unchanged.
+                    // When the value equals the maximum, there is 1 detent over the full range.
                     this.data.setFlapsTotal(MAX_FLAP_OFFSET / flaps_max);
-                    offset = 0;
+                    offset = MAX_FLAP_OFFSET;
                 }
                 this.data.setFlapsState(this.flaps_state.Value / offset);
             }
@@ -232,15 +231,16 @@ namespace VELBELIX.Blackbox
             {
                 string txt;
 
-                // Frequencies are BCD without the leading 1. Hex digits "2345" become "123.45". A
-                // shorter hex string makes Substring throw, which falls into the catch below.
+                // Frequencies are BCD without the leading 1. Hex digits "2345" become "123.45", and
+                // NAV "0850" becomes "108.50". A shorter COM hex string makes Substring throw, which
+                // falls into the catch below.
                 txt = this.rcom1.Value.ToString("X");
                 this.data.setFreqCom1(new RadioFreqency("1" + txt.Substring(0, 2) + "." + txt.Substring(2, 2)));
                 txt = this.rcom2.Value.ToString("X");
                 this.data.setFreqCom2(new RadioFreqency("1" + txt.Substring(0, 2) + "." + txt.Substring(2, 2)));
-                txt = this.rnav1.Value.ToString("X");
+                txt = this.rnav1.Value.ToString("X4");
                 this.data.setFreqNav1(new RadioFreqency("1" + txt.Substring(0, 2) + "." + txt.Substring(2, 2)));
-                txt = this.rnav2.Value.ToString("X");
+                txt = this.rnav2.Value.ToString("X4");
                 this.data.setFreqNav2(new RadioFreqency("1" + txt.Substring(0, 2) + "." + txt.Substring(2, 2)));
                 // The squawk is BCD, so four hex digits give the code directly.
                 this.data.setXpnder(this.xpnder.Value.ToString("X4"));

@@ -25,7 +25,7 @@ namespace VELBELIX.Blackbox
             if (this.mag == false)
                 return this.deg;
             else
-                return Convert.ToInt16(this.deg - DataRecorder.mag_variation.Value * 360.00000 / 65536.00000);
+                return Convert.ToInt16((this.deg - DataRecorder.mag_variation.Value * 360.00000 / 65536.00000 + 360) % 360);
         }
         /// <summary>
         /// This changes the instance in place and returns it for chaining, so every holder sees the

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using Xunit;
 
@@ -21,8 +22,8 @@ namespace VELBELIX.Blackbox.Tests
                 .set(0x3D00, "Cessna 172").set(0x3160, "C172")
                 .set(0x0BE8, 16383).set(0x0BC8, 32767, 8).set(0x31F0, 3, 4).set(0x0366, 1).set(0x0BD0, 4800).set(0x07BC, 1)
                 .set(0x3BFA, 4096).set(0x0BDC, 10922)
-                .set(0x0E90, 15).set(0x0E92, 16384)
-                .set(0x034E, 0x2345).set(0x3118, 0x1880).set(0x0350, 0x1130).set(0x0352, 0x1090).set(0x0354, 0x7000)
+                .set(0x0E90, 15).set(0x0E92, 16384).set(0x0E94, 20)
+                .set(0x034E, 0x2345).set(0x3118, 0x1880).set(0x0350, 0x1130).set(0x0352, 0x0850).set(0x0354, 0x7000)
                 .set(0x126C, 5000, 4).set(0x3BFC, 100000 * 256, 4).set(0x1330, 60000 * 256 + 200, 4)
                 .save();
         }
@@ -48,7 +49,7 @@ namespace VELBELIX.Blackbox.Tests
                 Assert.Equal(197, data.getVsi());
                 Assert.Equal(100, data.getSpdIas());
                 Assert.Equal(150, data.getSpdTas());
-                Assert.Equal(33, data.getSpdGs());
+                Assert.Equal(19, data.getSpdGs());
                 // 5.7 degrees rounds up, -45 stays.
                 Assert.Equal(6, data.getPitch());
                 Assert.Equal(-45, data.getBank());
@@ -69,7 +70,7 @@ namespace VELBELIX.Blackbox.Tests
                 Assert.Equal("123.45", data.getFreqCom1().ToString());
                 Assert.Equal("118.80", data.getFreqCom2().ToString());
                 Assert.Equal("111.30", data.getFreqNav1().ToString());
-                Assert.Equal("110.90", data.getFreqNav2().ToString());
+                Assert.Equal("108.50", data.getFreqNav2().ToString());
                 Assert.Equal("7000", data.getXpnder());
                 Assert.Equal(5000, data.getFuel().toLbs());
                 Assert.Equal(100000, data.getZfw().toLbs());
@@ -132,13 +133,28 @@ namespace VELBELIX.Blackbox.Tests
                 Assert.Equal(1000, data.getAltAsl().toMetres());
                 Assert.Equal("3280.84", data.getAltAsl().ToString());
                 Assert.Equal(2268, data.getFuel().toKgs());
-                Assert.Equal(123, data.getFreqCom1().whole());
-                Assert.Equal(45, data.getFreqCom1().point());
                 Direction heading = data.getHeading();
                 Assert.Equal("S", heading.cardinal());
                 // The variation of the file, 1820/65536 of a full turn, is about 10 degrees east.
                 Assert.Equal(170, heading.usingMagnetic().degrees());
                 Assert.Equal(180, heading.usingTrue().degrees());
+                Assert.Equal(355, new Direction(5).usingMagnetic().degrees());
+            }
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                // A comma decimal separator changes neither the frequency nor its parts.
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                using (flight())
+                {
+                    RadioFreqency com1 = FDRFactory.init().data.getFreqCom1();
+                    Assert.Equal(123, com1.whole());
+                    Assert.Equal(45, com1.point());
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 
@@ -160,9 +176,9 @@ namespace VELBELIX.Blackbox.Tests
         }
 
         [Fact]
-        public void radiosFallBackToZerosWhenAFrequencyHasFewerThanFourDigits()
+        public void radiosFallBackToZerosWhenAComFrequencyHasFewerThanFourDigits()
         {
-            using (new Sim().set(0x034E, 0x2345).set(0x3118, 0x1880).set(0x0350, 0x0800).set(0x0354, 0x7000).save())
+            using (new Sim().set(0x034E, 0x2345).set(0x0350, 0x1130).set(0x0354, 0x7000).save())
             {
                 FDRData data = FDRFactory.init().data;
 
@@ -173,9 +189,9 @@ namespace VELBELIX.Blackbox.Tests
         }
 
         [Theory]
-        [InlineData(0, 0)]          // no flaps: the division throws and the totals stay 0
-        [InlineData(16383, 1)]      // one detent: the offset is 0, so the detent stays unread
-        public void flapsWithoutDetentOffsetKeepTheirState(short available, int total)
+        [InlineData(0, 0, 0)]          // no flaps: the division throws and the totals stay 0
+        [InlineData(16383, 1, 1)]      // one detent over the full range
+        public void flapsAtNoneOrOneDetent(short available, int total, int detent)
         {
             using (new Sim().set(0x3BFA, available).set(0x0BDC, 16383).save())
             {
@@ -183,7 +199,7 @@ namespace VELBELIX.Blackbox.Tests
 
                 Assert.Equal(total, data.getFlapsTotal());
                 Assert.Equal(total > 0, data.getHasFlaps());
-                Assert.Equal(0, data.getFlapsState());
+                Assert.Equal(detent, data.getFlapsState());
             }
         }
 

@@ -74,6 +74,10 @@ namespace FSUIPC
             {
                 read = BinaryPrimitives.ReadInt16LittleEndian(at);
             }
+            else if (typeof(T) == typeof(ushort))
+            {
+                read = BinaryPrimitives.ReadUInt16LittleEndian(at);
+            }
             else if (typeof(T) == typeof(int))
             {
                 read = BinaryPrimitives.ReadInt32LittleEndian(at);
