@@ -192,7 +192,6 @@ namespace VELBELIX.Blackbox
             this.data.setIsAutoPilot(this.autopilot.Value != (short)0);
 
             int offset;
-            Double flap_value;
 
             // When flaps_avail is 0, the division throws. The flap totals and state then keep
             // their previous values, which are 0 on a fresh record.
@@ -222,10 +221,8 @@ namespace VELBELIX.Blackbox
             this.data.setIsCrashed(this.is_crashed.Value == (short)1);
 
             this.data.setWindSpeed((Int16)this.wind_speed.Value);
-            // This holds the wind direction, despite the variable name, with 65536 mapping to 360
-            // degrees.
-            flap_value = this.wind_direction.Value * DEGREES / BITSHIFT;
-            this.data.setWindDirection(new Direction(Convert.ToInt16(flap_value)));
+            // The wind direction maps 65536 to 360 degrees.
+            this.data.setWindDirection(new Direction(Convert.ToInt16(this.wind_direction.Value * DEGREES / BITSHIFT)));
 
             try
             {
