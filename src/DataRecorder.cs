@@ -31,7 +31,7 @@ namespace VELBELIX.Blackbox
         private readonly FSUIPC.Offset<uint>  hdg =            new FSUIPC.Offset<uint>(0x0580);            //Heading TRUE
 
         private readonly FSUIPC.Offset<int>   alt_grd =        new FSUIPC.Offset<int>(0x0020);             //Ground Elevation
-        private readonly FSUIPC.Offset<long>  alt_agl =        new FSUIPC.Offset<long>(0x0570);            //Distance to Terrain
+        private readonly FSUIPC.Offset<long>  alt_asl =        new FSUIPC.Offset<long>(0x0570);            //Altitude
         private readonly FSUIPC.Offset<long>  alt_radio =      new FSUIPC.Offset<long>(0x31E4);            //Radio Altitude
 
         private readonly FSUIPC.Offset<string> ac_name =       new FSUIPC.Offset<string>(0x3D00, 24);      //Aircraft Name
@@ -155,8 +155,8 @@ namespace VELBELIX.Blackbox
             this.data.setLng((fs_longitude.ToFSUnits8() * DEGREES / 18446744073709552000.00000).ToString("F6"));
 
             // The 0x0570 value holds metres in its upper 32 bits, so dividing by 2^32 gives metres
-            // before the conversion to feet. This value is stored as the above-sea-level altitude.
-            Double asl = (this.alt_agl.Value / 4294967296.00000) * METRES_TO_FEET;
+            // before the conversion to feet.
+            Double asl = (this.alt_asl.Value / 4294967296.00000) * METRES_TO_FEET;
             // The ground elevation is in 1/256 metre units. The integer division drops the
             // fraction before the feet conversion, so 2560 becomes 10 m, about 32.8 ft.
             this.data.setAltAgl(new Altitude(asl - (this.alt_grd.Value / 256) * METRES_TO_FEET));
