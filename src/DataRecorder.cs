@@ -43,7 +43,7 @@ namespace VELBELIX.Blackbox
         private readonly FSUIPC.Offset<short> autopilot =      new FSUIPC.Offset<short>(0x07BC);
         private readonly FSUIPC.Offset<short> spd_brake =      new FSUIPC.Offset<short>(0x0BD0);
 
-        private readonly FSUIPC.Offset<short>  flaps_avail =   new FSUIPC.Offset<short>(0x3BFA);
+        private readonly FSUIPC.Offset<short>  flaps_increment = new FSUIPC.Offset<short>(0x3BFA);
         private readonly FSUIPC.Offset<short>  flaps_state =   new FSUIPC.Offset<short>(0x0BDC);
 
         private readonly FSUIPC.Offset<short> is_crashed =     new FSUIPC.Offset<short>(0x0840);
@@ -193,22 +193,22 @@ namespace VELBELIX.Blackbox
 
             int offset;
 
-            // When flaps_avail is 0, the division throws. The flap totals and state then keep
+            // When flaps_increment is 0, the division throws. The flap totals and state then keep
             // their previous values, which are 0 on a fresh record.
             try
             {
-                int flaps_max = Convert.ToInt32(this.flaps_avail.Value);
+                int increment = Convert.ToInt32(this.flaps_increment.Value);
                 // For example, 16383 / 5461 = 3 detents, so the offset is 5461 and a flaps reading
                 // of 10922 is detent 2.
-                if (flaps_max != MAX_FLAP_OFFSET)
+                if (increment != MAX_FLAP_OFFSET)
                 {
-                    this.data.setFlapsTotal(MAX_FLAP_OFFSET / flaps_max);
+                    this.data.setFlapsTotal(MAX_FLAP_OFFSET / increment);
                     offset = MAX_FLAP_OFFSET / this.data.getFlapsTotal();
                 }
                 else
                 {
                     // When the value equals the maximum, there is 1 detent over the full range.
-                    this.data.setFlapsTotal(MAX_FLAP_OFFSET / flaps_max);
+                    this.data.setFlapsTotal(MAX_FLAP_OFFSET / increment);
                     offset = MAX_FLAP_OFFSET;
                 }
                 this.data.setFlapsState(this.flaps_state.Value / offset);

@@ -191,9 +191,9 @@ namespace VELBELIX.Blackbox.Tests
         [Theory]
         [InlineData(0, 0, 0)]          // no flaps: the division throws and the totals stay 0
         [InlineData(16383, 1, 1)]      // one detent over the full range
-        public void flapsAtNoneOrOneDetent(short available, int total, int detent)
+        public void flapsAtNoneOrOneDetent(short increment, int total, int detent)
         {
-            using (new Sim().set(0x3BFA, available).set(0x0BDC, 16383).save())
+            using (new Sim().set(0x3BFA, increment).set(0x0BDC, 16383).save())
             {
                 FDRData data = FDRFactory.init().data;
 
