@@ -139,9 +139,9 @@ namespace VELBELIX.Blackbox
         {
             this.process();
 
-            this.data.setSimVersion(Convert.ToInt16(this.simver.Value));
-            this.data.setIsPaused(this.is_paused.Value == (short)1);
-            this.data.setIsReadyToFly(this.fly.Value == (short)0);
+            this.data.setSimVersion(this.simver.Value);
+            this.data.setIsPaused(this.is_paused.Value == 1);
+            this.data.setIsReadyToFly(this.fly.Value == 0);
             this.data.setIsInMenus(this.menus.Value > 0);
 
             FsLatitude fs_latitude = new FsLatitude(this.latitude.Value);
@@ -182,14 +182,14 @@ namespace VELBELIX.Blackbox
             this.data.setAircraftName(this.ac_name.Value);
             this.data.setAircraftType(this.ac_type.Value);
 
-            this.data.setIsGearUp(this.gear_up.Value == (short)0);
+            this.data.setIsGearUp(this.gear_up.Value == 0);
             // The brake counts as set only at the exact full value 32767. Partial values read as
             // released.
-            this.data.setIsParkBrk(this.parking_brake.Value == (short)32767);
+            this.data.setIsParkBrk(this.parking_brake.Value == 32767);
             this.data.setPushbackState(this.pushback_state.Value);
-            this.data.setOnGround(this.on_ground.Value != (short)0);
-            this.data.setIsSpdBrk(this.spd_brake.Value != (short)0);
-            this.data.setIsAutoPilot(this.autopilot.Value != (short)0);
+            this.data.setOnGround(this.on_ground.Value != 0);
+            this.data.setIsSpdBrk(this.spd_brake.Value != 0);
+            this.data.setIsAutoPilot(this.autopilot.Value != 0);
 
             int offset;
 
@@ -197,7 +197,7 @@ namespace VELBELIX.Blackbox
             // their previous values, which are 0 on a fresh record.
             try
             {
-                int increment = Convert.ToInt32(this.flaps_increment.Value);
+                int increment = this.flaps_increment.Value;
                 // For example, 16383 / 5461 = 3 detents, so the offset is 5461 and a flaps reading
                 // of 10922 is detent 2.
                 if (increment != MAX_FLAP_OFFSET)
@@ -218,7 +218,7 @@ namespace VELBELIX.Blackbox
                 //Must be a jet! No flaps
             }
 
-            this.data.setIsCrashed(this.is_crashed.Value == (short)1);
+            this.data.setIsCrashed(this.is_crashed.Value == 1);
 
             this.data.setWindSpeed((Int16)this.wind_speed.Value);
             // The wind direction maps 65536 to 360 degrees.
@@ -272,7 +272,7 @@ namespace VELBELIX.Blackbox
                 this.data.setZfw(Convert.ToInt32(_payload_services.AircraftZeroFuelWeightLbs));
                 // OEW is held as pounds times 256, and the integer division truncates the
                 // fraction.
-                this.data.setOew(Convert.ToInt32(this.oew.Value / 256));
+                this.data.setOew(this.oew.Value / 256);
             }
             catch (Exception)
             {

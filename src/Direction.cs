@@ -18,7 +18,7 @@ namespace VELBELIX.Blackbox
             string[] caridnals = { "N", "NE", "E", "SE", "S", "SW", "W", "NW", "N" };
             // The table lists N twice so that values rounding up to 8, from 337.5 degrees, wrap
             // back to N. Negative degrees give a negative index and throw.
-            return caridnals[(int)Math.Round(((double)degrees % 360) / 45)];
+            return caridnals[(int)Math.Round((degrees % 360) / 45)];
         }
         public int degrees()
         {
