@@ -199,18 +199,9 @@ namespace VELBELIX.Blackbox
             {
                 int increment = this.flaps_increment.Value;
                 // For example, 16383 / 5461 = 3 detents, so the offset is 5461 and a flaps reading
-                // of 10922 is detent 2.
-                if (increment != MAX_FLAP_OFFSET)
-                {
-                    this.data.setFlapsTotal(MAX_FLAP_OFFSET / increment);
-                    offset = MAX_FLAP_OFFSET / this.data.getFlapsTotal();
-                }
-                else
-                {
-                    // When the value equals the maximum, there is 1 detent over the full range.
-                    this.data.setFlapsTotal(MAX_FLAP_OFFSET / increment);
-                    offset = MAX_FLAP_OFFSET;
-                }
+                // of 10922 is detent 2. An increment of 16383 is 1 detent over the full range.
+                this.data.setFlapsTotal(MAX_FLAP_OFFSET / increment);
+                offset = MAX_FLAP_OFFSET / this.data.getFlapsTotal();
                 this.data.setFlapsState(this.flaps_state.Value / offset);
             }
             catch (DivideByZeroException)
